@@ -35,7 +35,7 @@ public class EventManager
     /// <summary>
     /// 执行事件
     /// </summary>
-    public void Execute(object sender, string id, object body)
+    public void Execute(object sender, string id, object body = null)
     {
         GameEventArgs args = new GameEventArgs(id, body);
         Execute(sender, args);

@@ -50,7 +50,7 @@ public class TipsView : BaseView
         m_buttonBDelegate = btnBDlg;
     }
 
-    public void Show(string info, string btnAText, NoParameterNoReturn btnADlg)
+    public void Show(string info, string btnAText, NoParameterNoReturn btnADlg = null)
     {
         m_buttonAObj.transform.SetParent(m_oneBtnModleATran);
         m_buttonAObj.transform.localPosition = Vector3.zero;
