@@ -15,14 +15,15 @@ public class SaveManager
     /// </summary>
     string GetDataPath(int index)
     {
-        // Index 2 gives persistentDataPath/SaveDatas/gamesave2.save, and the SaveDatas folder must
-        // already exist for writing.
+        // Index 2 gives persistentDataPath/SaveDatas/gamesave2.save; Save creates the SaveDatas
+        // folder where it does not exist yet.
         return string.Format("{0}/SaveDatas/gamesave{1}.save", Application.persistentDataPath, index);
     }
 
     SaveData CreateSaveDataObject(int index)
     {
         SaveData saveData = new SaveData();
+        saveData.SaveTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
         return saveData;
     }
     public void Save(int index = 0)
@@ -33,13 +34,14 @@ public class SaveManager
         // SaveData, so SaveTime is the only field written.
         string json = JsonUtility.ToJson(saveData);
         string saveDataPath = GetDataPath(index);
+        Directory.CreateDirectory(Path.GetDirectoryName(saveDataPath));
         // Overwrites any earlier save in the same slot.
         File.WriteAllText(saveDataPath, json);
     }
 
     //读取文件
     /// <param name="index">文件编号，区分存档文件</param>
-    public void Load(int index = 0)
+    public SaveData Load(int index = 0)
     {
         string saveDataPath = GetDataPath(index);
         //判断文件是否存在
@@ -48,7 +50,9 @@ public class SaveManager
             string json = File.ReadAllText(saveDataPath);
 
             SaveData saveData = JsonUtility.FromJson<SaveData>(json);
+            return saveData;
         }
+        return null;
     }
 
     void SaveAsJSON(int index = 0)

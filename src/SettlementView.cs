@@ -73,6 +73,11 @@ public class SettlementView : BaseView
                     detailsStr.AppendLine(string.Format(des, name, cellList[i].CostNumber));
                 }
 
+                if (cellList[i].RewardType == CheckoutType.Gold)
+                    gold += cellList[i].RewardNumber;
+                else if (cellList[i].RewardType == CheckoutType.Exp)
+                    exp += cellList[i].RewardNumber;
+
                 switch (cellList[i].RewardType)
                 {
                     case CheckoutType.Item:
