@@ -78,14 +78,23 @@ public class ExploreTests
             int chips = data.TreasureRateDic.ContainsKey(502) ? data.TreasureRateDic[502] : 0;
             int exp = data.ClassDic[1];
             int goldRewards = 0;
+            int vitality = player.GetStatisticByType(PlayerStatisticsType.Vitality);
+            int hp = player.GetStatisticByType(PlayerStatisticsType.HP);
+            int supply = run % 2 == 0 ? 100 : 40;
+            int hearsay = 0;
+            int mapID = 1010;
             for (int i = 0; i < cells.Count; i++)
             {
                 ExploreSerializeData cell = cells[i];
                 PlanConfig plan = PlanConfigInfo.Instance.GetDataByID(cell.PlanID);
+                Assert.Equal(mapID, cell.MapID);
+                vitality -= CommonTool.GetIntArray4String(plan.BasicsVitalityCost, ',')[0];
+                supply -= CommonTool.GetIntArray4String(plan.BasicsSupplyCost, ',')[0];
                 Assert.Contains(cell.PlanID, CommonTool.GetIntArray4String(AdventureConfigInfo.Instance.GetDataByID(cell.AdventureID).PlanGroup, ','));
                 if (plan.Type == 2 || plan.Type == 1001)
                 {
                     CheckBattle(player, plan, cell, i == cells.Count - 1);
+                    hp -= cell.CostNumber;
                     costs.Add(CheckoutType.HP);
                 }
                 else if (cell.CostType != CheckoutType.Nothing)
@@ -98,8 +107,20 @@ public class ExploreTests
                     Assert.NotNull(Entry(plan.SuccReward, cell.RewardType, cell.RewardID, cell.RewardNumber, cell.RewardDes));
                     rewards.Add(cell.RewardType);
                     goldRewards += cell.RewardType == CheckoutType.Gold ? cell.RewardNumber : 0;
+                    hearsay += cell.RewardType == CheckoutType.Hearsay ? cell.RewardNumber : 0;
+                    mapID = cell.RewardType == CheckoutType.MapID ? cell.RewardID : mapID;
+                    vitality = cell.RewardType == CheckoutType.Vitality ? Math.Min(vitality + cell.RewardNumber, player.GetStatisticByType(PlayerStatisticsType.Vitality)) : vitality;
+                    hp = cell.RewardType == CheckoutType.HP ? Math.Min(hp + cell.RewardNumber, player.GetStatisticByType(PlayerStatisticsType.HP)) : hp;
+                    supply += cell.RewardType == CheckoutType.Supply ? cell.RewardNumber : 0;
+                }
+                if (!(plan.Type == 2 || plan.Type == 1001))
+                {
+                    vitality -= cell.CostType == CheckoutType.Vitality ? cell.CostNumber : 0;
+                    hp -= cell.CostType == CheckoutType.HP ? cell.CostNumber : 0;
+                    supply -= cell.CostType == CheckoutType.Supply ? cell.CostNumber : 0;
                 }
             }
+            Assert.Equal(new[] { vitality, hp, supply, hearsay, mapID }, new[] { data.CurVitality, data.CurHP, data.UseSupply, data.CurExploreLog.HearsayDic.ContainsKey(1) ? data.CurExploreLog.HearsayDic[1] : 0, data.CurMapID });
 
             player.GetExploreReward();
             Assert.Equal(gold + goldRewards, data.Gold);

@@ -243,6 +243,8 @@ public class RulesTests
         {
             Assert.Equal(new[] { "草药", "布恩币", "职业经验" }[i], Game.Shown(Game.Find<BaseItemCell>(i + 1).gameObject, "Name").GetComponent<UnityEngine.UI.Text>().text);
         }
+        Assert.Equal("2G", Game.Text<SettlementView>("Gold"));
+        Assert.Equal("2", Game.Text<SettlementView>("Exp"));
         GameApp.Instance.UIManager.CloseView<SettlementView>();
     }
 }
