@@ -32,19 +32,15 @@ public static class GameScene
     public static void Run(string command)
     {
         string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 2 && words[0] == "key")
+        float seconds;
+        KeyCode key;
+        if (words.Length == 2 && words[0] == "key" && Enum.TryParse(words[1], out key))
         {
-            KeyCode key;
-            if (!Enum.TryParse(words[1], out key))
-            {
-                Console.WriteLine("Unknown key: " + words[1]);
-                return;
-            }
             Frame.Step(FRAME_TIME, key);
         }
-        else if (words.Length == 2 && words[0] == "wait")
+        else if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], out seconds))
         {
-            for (int i = 0; i < Math.Round(float.Parse(words[1]) / FRAME_TIME); i++)
+            for (int i = 0; i < Math.Round(seconds / FRAME_TIME); i++)
             {
                 Frame.Step(FRAME_TIME);
             }
@@ -64,12 +60,13 @@ public static class GameScene
     static bool Invoke(string[] words)
     {
         int arg = 0;
-        if (words.Length < 2 || words.Length > 3 || (words.Length == 3 && !int.TryParse(words[2], out arg)))
+        int index = 1;
+        string[] typeAndIndex = words.Length > 0 ? words[0].Split(':') : new string[0];
+        if (words.Length < 2 || words.Length > 3 || (words.Length == 3 && !int.TryParse(words[2], out arg))
+            || (typeAndIndex.Length > 1 && !int.TryParse(typeAndIndex[1], out index)))
         {
             return false;
         }
-        string[] typeAndIndex = words[0].Split(':');
-        int index = typeAndIndex.Length > 1 ? int.Parse(typeAndIndex[1]) : 1;
         MonoBehaviour target = Find(typeAndIndex[0], index);
         MethodInfo method = target == null ? null : target.GetType().GetMethod(words[1], BindingFlags.Public | BindingFlags.Instance, null, words.Length == 3 ? new[] { typeof(int) } : Type.EmptyTypes, null);
         if (method == null)
