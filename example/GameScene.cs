@@ -46,7 +46,7 @@ public static class GameScene
             }
             return;
         }
-        else if (!Invoke(words))
+        else if (!Scroll(words) && !Invoke(words))
         {
             Console.WriteLine("Unknown command: " + command);
             return;
@@ -55,6 +55,36 @@ public static class GameScene
         {
             Frame.Step(FRAME_TIME);
         }
+    }
+
+    /// <summary>
+    /// scroll N: drags the list of the topmost screen that shows one up by N, as far as Unity's
+    /// ScrollRect comes to rest: between the content's start and its length less the viewport's.
+    /// </summary>
+    static bool Scroll(string[] words)
+    {
+        float distance;
+        if (words.Length != 2 || words[0] != "scroll" || !float.TryParse(words[1], out distance))
+        {
+            return false;
+        }
+        ScrollRect scrollRect = null;
+        foreach (GameObject gameObject in ShownObjects())
+        {
+            ScrollRect shown = gameObject.GetComponent<ScrollRect>();
+            scrollRect = shown != null && shown.enabled ? shown : scrollRect;
+        }
+        if (scrollRect == null)
+        {
+            return false;
+        }
+        RectTransform content = scrollRect.content;
+        if (scrollRect.vertical)
+        {
+            float end = Math.Max(0, content.rect.height - scrollRect.viewport.rect.height);
+            content.anchoredPosition = new Vector2(content.anchoredPosition.x, Math.Clamp(content.anchoredPosition.y + distance, 0, end));
+        }
+        return true;
     }
 
     static bool Invoke(string[] words)

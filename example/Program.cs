@@ -1,5 +1,5 @@
 // Stands in for the Unity player, not part of the game: starts the scene, then reads typed
-// commands (Type[:n] Method [int], key K, wait N, quit) and prints the screens after each.
+// commands (Type[:n] Method [int], key K, scroll N, wait N, quit) and prints the screens after each.
 using System;
 
 public static class Program

@@ -236,15 +236,30 @@ public class RulesTests
         Game.Player.DynamicData.CurExploreLog = log;
         GameApp.Instance.UIManager.OpenView<SettlementView>();
         Game.Run("wait 0.05");
-        Transform cells = Game.Shown(Game.Find<SettlementView>().gameObject, "ItemPage/Scroll/Viewport/Content/Cells").transform;
-        Assert.Equal(3, cells.childCount);
-        Assert.Equal(new[] { 0f, -110f, -220f }, new[] { cells.GetChild(0).localPosition.y, cells.GetChild(1).localPosition.y, cells.GetChild(2).localPosition.y });
-        for (int i = 0; i < 3; i++)
+        GameObject content = Game.Shown(Game.Find<SettlementView>().gameObject, "ItemPage/Scroll/Viewport/Content");
+        Transform cells = Game.Shown(content, "Cells").transform;
+        Func<string> shown = () =>
         {
-            Assert.Equal(new[] { "草药", "布恩币", "职业经验" }[i], Game.Shown(Game.Find<BaseItemCell>(i + 1).gameObject, "Name").GetComponent<UnityEngine.UI.Text>().text);
-        }
+            List<Transform> list = new List<Transform>();
+            for (int i = 0; i < cells.childCount; i++)
+            {
+                list.Add(cells.GetChild(i));
+            }
+            list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
+            return string.Join(", ", list.ConvertAll(t => t.localPosition.y + " " + Game.Shown(t.gameObject, "ItemCell/Name").GetComponent<UnityEngine.UI.Text>().text));
+        };
+        Assert.Equal("0 草药, -110 布恩币, -220 职业经验", shown());
         Assert.Equal("2G", Game.Text<SettlementView>("Gold"));
         Assert.Equal("2", Game.Text<SettlementView>("Exp"));
+        GameObject first = cells.GetChild(0).gameObject;
+        Game.Run("scroll 110");
+        Assert.Equal("-110 布恩币, -220 职业经验, -330 矿王之冠", shown());
+        Assert.False(first.activeSelf);
+        Assert.Same(first, Game.Shown(content, "Pool").transform.GetChild(0).gameObject);
+        Game.Run("scroll 1000");
+        Assert.Equal("-220 职业经验, -330 矿王之冠, -440 哥布林地图", shown());
+        Game.Run("scroll -1000");
+        Assert.Equal("0 草药, -110 布恩币, -220 职业经验", shown());
         GameApp.Instance.UIManager.CloseView<SettlementView>();
     }
 }

@@ -45,6 +45,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] bool m_Horizontal = true;
         [SerializeField] bool m_Vertical = true;
+        [SerializeField] RectTransform m_Content;
         [SerializeField] RectTransform m_Viewport;
 
         public bool horizontal
@@ -55,6 +56,11 @@ namespace UnityEngine.UI
         public bool vertical
         {
             get { return m_Vertical; }
+        }
+
+        public RectTransform content
+        {
+            get { return m_Content; }
         }
 
         public RectTransform viewport
