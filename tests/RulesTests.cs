@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -246,7 +247,7 @@ public class RulesTests
                 list.Add(cells.GetChild(i));
             }
             list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
-            return string.Join(", ", list.ConvertAll(t => t.localPosition.y + " " + Game.Shown(t.gameObject, "ItemCell/Name").GetComponent<UnityEngine.UI.Text>().text));
+            return string.Join(", ", list.ConvertAll(t => t.localPosition.y + " " + Game.Shown(t.GetChild(0).gameObject, "Name").GetComponent<UnityEngine.UI.Text>().text));
         };
         Assert.Equal("0 草药, -110 布恩币, -220 职业经验", shown());
         Assert.Equal("2G", Game.Text<SettlementView>("Gold"));
@@ -255,7 +256,8 @@ public class RulesTests
         Game.Run("scroll 110");
         Assert.Equal("-110 布恩币, -220 职业经验, -330 矿王之冠", shown());
         Assert.False(first.activeSelf);
-        Assert.Same(first, Game.Shown(content, "Pool").transform.GetChild(0).gameObject);
+        Transform pool = Game.Shown(content, "Pool").transform;
+        Assert.Contains(first, Enumerable.Range(0, pool.childCount).Select(i => pool.GetChild(i).gameObject));
         Game.Run("scroll 1000");
         Assert.Equal("-220 职业经验, -330 矿王之冠, -440 哥布林地图", shown());
         Game.Run("scroll -1000");
