@@ -25,7 +25,7 @@ public class EventManager
         if (m_dic.ContainsKey(args.EventId))
         {
             List<EventHandler<GameEventArgs>> templist;
-            templist = m_dic[args.EventId];
+            templist = new List<EventHandler<GameEventArgs>>(m_dic[args.EventId]);
             for (int i = 0; i < templist.Count; i++)
             {
                 templist[i](sender, args);

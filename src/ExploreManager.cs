@@ -199,7 +199,7 @@ public class ExploreManager {
         //时间
         int consumpTime = CommonTool.GetRandomByLimitString(planCfg.TimeCost);
         int moveSpeed = player.GetStatisticByType(PlayerStatisticsType.MoveSpeed);
-        consumpTime = consumpTime / moveSpeed + consumpTime % moveSpeed;
+        consumpTime = consumpTime / moveSpeed + (consumpTime % moveSpeed > 0 ? 1 : 0);
         nowCell.CostTime = consumpTime;
         player.DynamicData.CurExploreLog.NeedTimeByMinute += nowCell.CostTime;
         //粮草
@@ -426,7 +426,7 @@ public class ExploreManager {
                 break;
             }
             GoToNextMapBlock(player);
-            if (player.DynamicData.CurMapID == 0)
+            if (player.DynamicData.CurMapID == 0 || player.DynamicData.CurVitality <= 0 || player.DynamicData.CurHP <= 0 || player.DynamicData.UseSupply <= 0)
             {
                 break;
             }
@@ -451,7 +451,7 @@ public class ExploreManager {
             totalHurt += hurtValue;
             player.DynamicData.CurHP -= hurtValue;
             hp -= hptemp;
-            if (player.DynamicData.CurHP <= 0 || hp <= 0)
+            if (player.DynamicData.CurHP <= 0 || hp <= 0 || (hptemp == 0 && hurtValue == 0))
             {
                 break;
             }

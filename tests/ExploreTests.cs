@@ -119,6 +119,7 @@ public class ExploreTests
                     hp -= cell.CostType == CheckoutType.HP ? cell.CostNumber : 0;
                     supply -= cell.CostType == CheckoutType.Supply ? cell.CostNumber : 0;
                 }
+                Assert.True(i == cells.Count - 1 || (vitality > 0 && hp > 0 && supply > 0));
             }
             Assert.Equal(new[] { vitality, hp, supply, hearsay, mapID }, new[] { data.CurVitality, data.CurHP, data.UseSupply, data.CurExploreLog.HearsayDic.ContainsKey(1) ? data.CurExploreLog.HearsayDic[1] : 0, data.CurMapID });
 

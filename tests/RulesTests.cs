@@ -67,6 +67,14 @@ public class RulesTests
         events.UnregisterEvent("unknown", first);
         events.Execute(this, "id", 2);
         Assert.Equal(new[] { "first 1", "second 1", "second 2" }, calls);
+
+        events.UnregisterEvent("id", second);
+        EventHandler<GameEventArgs> once = null;
+        once = (sender, args) => events.UnregisterEvent("id", once);
+        events.RegisterEvent("id", once);
+        events.RegisterEvent("id", second);
+        events.Execute(this, "id", 3);
+        Assert.Equal("second 3", calls[calls.Count - 1]);
     }
 
     [Fact]
