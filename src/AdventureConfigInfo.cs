@@ -128,6 +128,7 @@ public class AdventureConfigInfo : BaseTabConfigInfo
                 if (m_datas.ContainsKey(data.ID))
                 {
                     Debug.LogError("Adventure表ID重复,ID: " + data.ID);
+                    continue;
                 }
                 m_datas.Add(data.ID, data);
 			}

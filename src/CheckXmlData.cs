@@ -110,7 +110,7 @@ public class CheckXmlData : MonoBehaviour
                 {
                     Debug.LogError(string.Format("Plan表,时间消耗配置长度出错,PlanID{0}", conf.ID));
                 }
-                if (costs[0] > costs[1])
+                else if (costs[0] > costs[1])
                 {
                     Debug.LogError(string.Format("Plan表,时间消耗配置数值出错,PlanID{0}", conf.ID));
                 }
@@ -123,7 +123,7 @@ public class CheckXmlData : MonoBehaviour
                 {
                     Debug.LogError(string.Format("Plan表,体力消耗配置长度出错,PlanID{0}", conf.ID));
                 }
-                if (costs[0] > costs[1])
+                else if (costs[0] > costs[1])
                 {
                     Debug.LogError(string.Format("Plan表,体力消耗配置数值出错,PlanID{0}", conf.ID));
                 }
@@ -136,7 +136,7 @@ public class CheckXmlData : MonoBehaviour
                 {
                     Debug.LogError(string.Format("Plan表,补给消耗配置长度出错,PlanID{0}", conf.ID));
                 }
-                if (costs[0] > costs[1])
+                else if (costs[0] > costs[1])
                 {
                     Debug.LogError(string.Format("Plan表,补给消耗配置数值出错,PlanID{0}", conf.ID));
                 }
@@ -176,6 +176,7 @@ public class CheckXmlData : MonoBehaviour
             if (isEnforcement ? conds.Length != 2 : conds.Length != 5)
             {
                 Debug.LogError(string.Format("{0},{1}配置错误,长度错误,ID:{2}", tabName, str, id));
+                continue;
             }
             if (!System.Enum.IsDefined(typeof(LogicalConditionType), conds[0]))
             {
@@ -245,6 +246,7 @@ public class CheckXmlData : MonoBehaviour
             if (ckt.Length != 6)
             {
                 Debug.LogError(string.Format("{0},{1}配置错误,长度错误,ID:{2}", tabName, str, id));
+                continue;
             }
             if (!System.Enum.IsDefined(typeof(CheckoutType), ckt[0]))
             {

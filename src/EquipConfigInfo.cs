@@ -144,6 +144,7 @@ public class EquipConfigInfo : BaseTabConfigInfo
                 if (m_datas.ContainsKey(data.ID))
                 {
                     Debug.LogError("Equip表ID重复,ID: " + data.ID);
+                    continue;
                 }
                 m_datas.Add(data.ID, data);
 			}

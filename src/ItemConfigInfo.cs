@@ -140,6 +140,7 @@ public class ItemConfigInfo : BaseTabConfigInfo
                 if (m_datas.ContainsKey(data.ID))
                 {
                     Debug.LogError("Item表ID重复,ID: " + data.ID);
+                    continue;
                 }
                 m_datas.Add(data.ID, data);
 			}

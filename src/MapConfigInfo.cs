@@ -124,6 +124,7 @@ public class MapConfigInfo : BaseTabConfigInfo
                 if (m_datas.ContainsKey(data.ID))
                 {
                     Debug.LogError("Map表ID重复,ID: " + data.ID);
+                    continue;
                 }
                 m_datas.Add(data.ID, data);
 			}

@@ -120,6 +120,7 @@ public class PackConfigInfo : BaseTabConfigInfo
                 if (m_datas.ContainsKey(data.ID))
                 {
                     Debug.LogError("Pack表ID重复,ID: " + data.ID);
+                    continue;
                 }
                 m_datas.Add(data.ID, data);
 			}

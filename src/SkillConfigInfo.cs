@@ -96,6 +96,7 @@ public class SkillConfigInfo : BaseTabConfigInfo
                 if (m_datas.ContainsKey(temp.ID))
                 {
                     Debug.LogError(("Skill表ID重复,ID: " + temp.ID));
+                    continue;
                 }
                 m_datas.Add(temp.ID, temp);
             }

@@ -1,6 +1,6 @@
 /*
- * Downloads a URL in a coroutine and passes the finished WWW, as an object, to the callback; Load
- * itself always returns null.
+ * Downloads a URL in a coroutine and passes the finished WWW, as an object, to the callback, then
+ * disposes it; Load itself always returns null.
  */
 using UnityEngine;
 using System.Collections;
@@ -19,8 +19,10 @@ public class SteamingAssetsLoader : MonoBehaviour
 
     IEnumerator LoadWWW(string url,Action<object> action)
     {
-        WWW www = new WWW(url);
-        yield return www;
-        action(www);
+        using (WWW www = new WWW(url))
+        {
+            yield return www;
+            action(www);
+        }
     }
 }

@@ -115,6 +115,7 @@ public class SupplyConfigInfo : BaseTabConfigInfo
                 if (m_datas.ContainsKey(temp.ID))
                 {
                     Debug.LogError(("Supply表ID重复,ID: " + temp.ID));
+                    continue;
                 }
                 m_datas.Add(temp.ID, temp);
             }

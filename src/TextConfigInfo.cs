@@ -104,6 +104,7 @@ public class TextConfigInfo : BaseTabConfigInfo
                 if (m_datas.ContainsKey(temp.ID))
                 {
                     Debug.LogError(("Text表ID重复,ID: " + temp.ID));
+                    continue;
                 }
                 m_datas.Add(temp.ID, temp);
             }

@@ -116,6 +116,7 @@ public class TreasureConfigInfo : BaseTabConfigInfo
                 if (m_datas.ContainsKey(temp.ID))
                 {
                     Debug.LogError(("Treasure表ID重复,ID: " + temp.ID));
+                    continue;
                 }
                 m_datas.Add(temp.ID, temp);
             }

@@ -85,15 +85,19 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Reads the file at the url, a backslash counting as a separator.
+    /// Reads the file at the url, a backslash counting as a separator; there is nothing to release.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public readonly string text;
 
         public WWW(string url)
         {
             text = File.ReadAllText(url.Replace('\\', '/'));
+        }
+
+        public void Dispose()
+        {
         }
     }
 
