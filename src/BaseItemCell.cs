@@ -60,6 +60,7 @@ public class BaseItemCell : MonoBehaviour
     public void OnClickTip()
     {
         string dscribeStr = string.Empty;
+        string name = string.Empty;
         switch (m_type)
         {
             case CheckoutType.Class:

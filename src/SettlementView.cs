@@ -68,7 +68,7 @@ public class SettlementView : BaseView
 
                 if (cellList[i].CostType != 0)
                 {
-                    string name = GetItemName(cellList[i].RewardType, cellList[i].RewardID);
+                    string name = GetItemName(cellList[i].CostType, cellList[i].CostID);
                     string des = TextConfigInfo.Instance.GetDataByID(cellList[i].CostDes).Info;
                     detailsStr.AppendLine(string.Format(des, name, cellList[i].CostNumber));
                 }

@@ -172,8 +172,8 @@ public class WrapGroup<T> : MonoBehaviour where T : WrapCellDataBase
         SyncOnAxisRectPosChangedToCache();
 
         //视口
-        float viewportStart = m_displacement;
-        float viewportEnd = m_displacement + ViewportOnAxisSize;
+        float viewportStart = m_displacement * ((OnlyHorizontal ? m_onHorizontalArrayStartLeft : !m_onVerticalArrayStartTop) ? -1 : 1);
+        float viewportEnd = viewportStart + ViewportOnAxisSize;
 
         List<T> willShowList = new List<T>();   //即将显示的数据列表
         for (int i = 0; i < m_dataList.Count; i++)
@@ -211,7 +211,7 @@ public class WrapGroup<T> : MonoBehaviour where T : WrapCellDataBase
                 //强制刷新是当窗体的UI有变化时，需要刷新当前ScrollGroup中的组件的情况
                 if (m_forceUpdateUIGroup)
                 {
-                    m_UpdateCell(willShowList[i]);
+                    SetCellItemByData(willShowList[i].m_item, willShowList[i]);
                 }
                 continue;
             }
@@ -346,11 +346,11 @@ public class WrapGroup<T> : MonoBehaviour where T : WrapCellDataBase
     {
         if (OnlyHorizontal)
         {
-            RectTransform.anchoredPosition = new Vector2(m_displacement * (m_onHorizontalArrayStartLeft ? -1 : 1), RectTransform.anchoredPosition.y);
+            RectTransform.anchoredPosition = new Vector2(m_displacement, RectTransform.anchoredPosition.y);
         }
         else if (OnlyVertical)
         {
-            RectTransform.anchoredPosition = new Vector2(RectTransform.anchoredPosition.x, m_displacement * (m_onVerticalArrayStartTop ? 1 : -1));
+            RectTransform.anchoredPosition = new Vector2(RectTransform.anchoredPosition.x, m_displacement);
         }
     }
 
@@ -366,6 +366,7 @@ public class WrapGroup<T> : MonoBehaviour where T : WrapCellDataBase
 
         RectTransform.SetSizeWithCurrentAnchors(OnlyHorizontal ? RectTransform.Axis.Horizontal : RectTransform.Axis.Vertical, totalLength);
 
+        m_viewportOnAxisSize = -1f;
         m_forceUpdateUIGroup = true;
     }
 
