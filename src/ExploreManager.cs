@@ -156,7 +156,7 @@ public class ExploreManager {
             return planArr[0];
         }
 
-        List<PlanConfig> planConfigist = new List<PlanConfig>();
+        List<PlanConfig> planConfigList = new List<PlanConfig>();
         Dictionary<int, int> tempPlanWeightDic = new Dictionary<int, int>();
         int tempAllWeight = 0;
 
@@ -167,22 +167,22 @@ public class ExploreManager {
             {
                 return tempConfig.ID; //如果强命令，返回该结果
             }
-            planConfigist.Add(tempConfig);
+            planConfigList.Add(tempConfig);
             int tempWeight = GetAllWeight(player, tempConfig.BasicWeight, tempConfig.WeightAddition);
 
             tempAllWeight += tempWeight;
             tempPlanWeightDic.Add(tempConfig.ID, tempWeight);
         }
         int index = UnityEngine.Random.Range(0, tempAllWeight);
-        for (int i = 0; i < planConfigist.Count; i++)
+        for (int i = 0; i < planConfigList.Count; i++)
         {
-            if (index < tempPlanWeightDic[planConfigist[i].ID])
+            if (index < tempPlanWeightDic[planConfigList[i].ID])
             {
-                return planConfigist[i].ID;
+                return planConfigList[i].ID;
             }
             else
             {
-                index -= tempPlanWeightDic[planConfigist[i].ID];
+                index -= tempPlanWeightDic[planConfigList[i].ID];
                 continue;
             }
         }
@@ -235,7 +235,7 @@ public class ExploreManager {
         int index = 0;
         string[] tempSuccRewardAarry = CommonTool.SplitDatasString(planCfg.SuccReward, '|');
         List<int[]> tempSuccRewardList = new List<int[]>();
-        int getSuccRewardType = -1;
+        int rewardIndex = -1;
         for (int i = 0; i < tempSuccRewardAarry.Length; i++)
         {
             int[] tempAarr = CommonTool.GetIntArray4String(tempSuccRewardAarry[i], ',');
@@ -290,7 +290,7 @@ public class ExploreManager {
         {
             if (index < tempSuccRewardList[i][4])
             {
-                getSuccRewardType = i;
+                rewardIndex = i;
                 break;
             }
             else
@@ -299,15 +299,15 @@ public class ExploreManager {
                 continue;
             }
         }
-        if (getSuccRewardType != -1)
+        if (rewardIndex != -1)
         {
-            nowCell.RewardType = (CheckoutType)tempSuccRewardList[getSuccRewardType][0];
-            nowCell.RewardID = tempSuccRewardList[getSuccRewardType][1];
-            int number = UnityEngine.Random.Range(tempSuccRewardList[getSuccRewardType][2], tempSuccRewardList[getSuccRewardType][3]);
+            nowCell.RewardType = (CheckoutType)tempSuccRewardList[rewardIndex][0];
+            nowCell.RewardID = tempSuccRewardList[rewardIndex][1];
+            int number = UnityEngine.Random.Range(tempSuccRewardList[rewardIndex][2], tempSuccRewardList[rewardIndex][3]);
 
             nowCell.RewardNumber = number;
-            nowCell.RewardDes = tempSuccRewardList[getSuccRewardType][5];
-            switch ((CheckoutType)tempSuccRewardList[getSuccRewardType][0])
+            nowCell.RewardDes = tempSuccRewardList[rewardIndex][5];
+            switch ((CheckoutType)tempSuccRewardList[rewardIndex][0])
             {
                 case CheckoutType.Vitality:
                     int temp1 = player.DynamicData.CurVitality + number;
@@ -323,14 +323,14 @@ public class ExploreManager {
                     player.DynamicData.UseSupply += number;
                     break;
                 case CheckoutType.Hearsay:
-                    if (!player.DynamicData.CurExploreLog.HearsayDic.ContainsKey(tempSuccRewardList[getSuccRewardType][1]))
+                    if (!player.DynamicData.CurExploreLog.HearsayDic.ContainsKey(tempSuccRewardList[rewardIndex][1]))
                     {
-                        player.DynamicData.CurExploreLog.HearsayDic[tempSuccRewardList[getSuccRewardType][1]] = 0;
+                        player.DynamicData.CurExploreLog.HearsayDic[tempSuccRewardList[rewardIndex][1]] = 0;
                     }
-                    player.DynamicData.CurExploreLog.HearsayDic[tempSuccRewardList[getSuccRewardType][1]] += number;
+                    player.DynamicData.CurExploreLog.HearsayDic[tempSuccRewardList[rewardIndex][1]] += number;
                     break;
                 case CheckoutType.MapID:
-                    player.DynamicData.CurMapID = tempSuccRewardList[getSuccRewardType][1] ;
+                    player.DynamicData.CurMapID = tempSuccRewardList[rewardIndex][1] ;
                     break;
                 case CheckoutType.Class:
                     player.DynamicData.CurExploreLog.HadNewClass = true;
@@ -342,7 +342,7 @@ public class ExploreManager {
         tempW = 0;
         string[] tempSuccCostAarry = CommonTool.SplitDatasString(planCfg.SuccCost, '|');
         List<int[]> tempSuccCostList = new List<int[]>();
-        int checkoutType = -1;
+        int costIndex = -1;
         for (int i = 0; i < tempSuccCostAarry.Length; i++)
         {
             int[] tempAarr = CommonTool.GetIntArray4String(tempSuccCostAarry[i], ',');
@@ -354,7 +354,7 @@ public class ExploreManager {
         {
             if (index < tempSuccCostList[i][4])
             {
-                checkoutType = i;
+                costIndex = i;
                 break;
             }
             else
@@ -363,14 +363,14 @@ public class ExploreManager {
                 continue;
             }
         }
-        if (checkoutType != -1)
+        if (costIndex != -1)
         {
-            nowCell.CostType = (CheckoutType)tempSuccCostList[checkoutType][0];
-            nowCell.CostID = tempSuccCostList[checkoutType][1];
-            int number = UnityEngine.Random.Range(tempSuccCostList[checkoutType][2], tempSuccCostList[checkoutType][3]);
+            nowCell.CostType = (CheckoutType)tempSuccCostList[costIndex][0];
+            nowCell.CostID = tempSuccCostList[costIndex][1];
+            int number = UnityEngine.Random.Range(tempSuccCostList[costIndex][2], tempSuccCostList[costIndex][3]);
             nowCell.CostNumber = number;
-            nowCell.CostDes = tempSuccCostList[checkoutType][5];
-            switch ((CheckoutType)tempSuccCostList[checkoutType][0])
+            nowCell.CostDes = tempSuccCostList[costIndex][5];
+            switch ((CheckoutType)tempSuccCostList[costIndex][0])
             {
                 case CheckoutType.Vitality:
                     player.DynamicData.CurVitality -= number;
