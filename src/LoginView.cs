@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class LoginView : BaseView
 {
-    private bool flag;
+    private bool m_created;
 
     /// <summary>
     /// 原型ID
@@ -12,11 +12,11 @@ public class LoginView : BaseView
 
     public void CreatePlayer()
     {
-        if (flag)
+        if (m_created)
         {
             return;
         }
-        flag = true;
+        m_created = true;
         CommonTool.ClickSoundEffect();
         GameClient.Instance.PlayerData.CreatePlayerByNew(PlayerOriginID);
         CloseSelf();
