@@ -59,14 +59,14 @@ public class SettlementView : BaseView
                 detailsStr.AppendLine(adventureConfig.Describe);
                 PlanConfig planConfig = PlanConfigInfo.Instance.GetDataByID(cellList[i].PlanID);
                 detailsStr.AppendLine(planConfig.Describe);
-                if (cellList[i].RewardType != 0)
+                if (cellList[i].RewardType != CheckoutType.Nothing)
                 {
                     string name = GetItemName(cellList[i].RewardType, cellList[i].RewardID);
                     string des = TextConfigInfo.Instance.GetDataByID(cellList[i].RewardDes).Info;
                     detailsStr.AppendLine(string.Format(des, name, cellList[i].RewardNumber));
                 }
 
-                if (cellList[i].CostType != 0)
+                if (cellList[i].CostType != CheckoutType.Nothing)
                 {
                     string name = GetItemName(cellList[i].CostType, cellList[i].CostID);
                     string des = TextConfigInfo.Instance.GetDataByID(cellList[i].CostDes).Info;
