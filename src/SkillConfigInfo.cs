@@ -95,7 +95,7 @@ public class SkillConfigInfo : BaseTabConfigInfo
                 SkillConfig temp = new SkillConfig(getint(split[0]), getstring(split[1]), getstring(split[2]));
                 if (m_datas.ContainsKey(temp.ID))
                 {
-                    Debug.LogError(("Skill表ID重复,ID: " + temp.ID));
+                    Debug.LogError("Skill表ID重复,ID: " + temp.ID);
                     continue;
                 }
                 m_datas.Add(temp.ID, temp);

@@ -114,7 +114,7 @@ public class SupplyConfigInfo : BaseTabConfigInfo
                 SupplyConfig temp = new SupplyConfig(getint(split[0]), getstring(split[1]), getstring(split[2]), getint(split[3]), getint(split[4]), getint(split[5]), getstring(split[6]));
                 if (m_datas.ContainsKey(temp.ID))
                 {
-                    Debug.LogError(("Supply表ID重复,ID: " + temp.ID));
+                    Debug.LogError("Supply表ID重复,ID: " + temp.ID);
                     continue;
                 }
                 m_datas.Add(temp.ID, temp);

@@ -103,7 +103,7 @@ public class TextConfigInfo : BaseTabConfigInfo
                 TextConfig temp = new TextConfig(getint(split[0]), getstring(split[1]));
                 if (m_datas.ContainsKey(temp.ID))
                 {
-                    Debug.LogError(("Text表ID重复,ID: " + temp.ID));
+                    Debug.LogError("Text表ID重复,ID: " + temp.ID);
                     continue;
                 }
                 m_datas.Add(temp.ID, temp);

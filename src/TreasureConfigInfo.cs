@@ -115,7 +115,7 @@ public class TreasureConfigInfo : BaseTabConfigInfo
                 TreasureConfig temp = new TreasureConfig(getint(split[0]), getstring(split[1]), getstring(split[2]), getint(split[3]), getint(split[4]), getstring(split[5]));
                 if (m_datas.ContainsKey(temp.ID))
                 {
-                    Debug.LogError(("Treasure表ID重复,ID: " + temp.ID));
+                    Debug.LogError("Treasure表ID重复,ID: " + temp.ID);
                     continue;
                 }
                 m_datas.Add(temp.ID, temp);
