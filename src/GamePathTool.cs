@@ -25,9 +25,7 @@ public class GamePathTool
     /// </summary>
     static public string GetStreamingAssetsPath(string name)
     {
-        string abPath = string.Empty;
         // Joins with a forward slash regardless of the separators inside the name.
-        abPath = string.Format("{0}/{1}", Application.streamingAssetsPath, name);
-        return abPath;
+        return string.Format("{0}/{1}", Application.streamingAssetsPath, name);
     }
 }
